@@ -14,6 +14,7 @@ namespace AudioInjector
             StreamReader reader = new StreamReader("./settings.conf");
 
             String setting = reader.ReadLine();
+            reader.Close();
             // Expects the first line in the form "key=value". A line with no '=' makes index 1
             // throw, and a null from an empty file throws here.
             String[] timerSettingParts = setting.Split('=');

@@ -26,6 +26,9 @@ public class ProgramTests
         Process p = Start("interval=100");
         Assert.Equal("Starting program with interval: 100 milliseconds!", p.StandardOutput.ReadLine());
         Thread.Sleep(1000);
+        // The settings file is closed once its first line is read.
+        var fds = new ProcessStartInfo("ls", "-l /proc/" + p.Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true };
+        Assert.DoesNotContain("settings.conf", Process.Start(fds).StandardOutput.ReadToEnd());
         p.StandardInput.WriteLine();
         string output = p.StandardOutput.ReadToEnd();
         p.WaitForExit();
